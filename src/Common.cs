@@ -88,12 +88,14 @@ namespace Torvoza.EIP.Business
         public static int GetSizeCount()
         {
             Database db = DatabaseService.NewDatabase();
-            DbCommand command = db.GetStoredProcCommand("GetSizeCount");
-            // The count comes back as a string of up to 4 characters and is converted to int
-            // below.
-            db.AddOutParameter(command, "SizeCount", DbType.String, 4);
-            db.ExecuteNonQuery(command);
-            return ConvertService.ConvertToInt(db.GetParameterValue(command, "SizeCount"));
+            using (DbCommand command = db.GetStoredProcCommand("GetSizeCount"))
+            {
+                // The count comes back as a string of up to 4 characters and is converted to int
+                // below.
+                db.AddOutParameter(command, "SizeCount", DbType.String, 4);
+                db.ExecuteNonQuery(command);
+                return ConvertService.ConvertToInt(db.GetParameterValue(command, "SizeCount"));
+            }
         }
         /// <summary>
         /// 生成SQL尺码数查询脚本
