@@ -156,7 +156,7 @@ namespace Torvoza.EIP.Business
             {
                 // The output name reuses only asName and the index, so the source prefix never
                 // appears in the alias.
-                str += string.Format(", CAST({0}[{1}S{2}] AS {3}) AS [{4}S{5}]", alias, prefix, i,sFieldType, asName, i);
+                str += string.Format(", CAST({0}[{1}S{2}] AS {3}) AS [{4}S{2}]", alias, prefix, i, sFieldType, asName);
             }
             return str.Remove(0, 2);
         }
