@@ -15,10 +15,12 @@ namespace Torvoza.EIP.Common.Dal
         public static bool SizeQtyTypeIsDecimal()
         {
             Database db = DatabaseService.NewDatabase();
-            DbCommand command = db.GetStoredProcCommand("GetSizeQtyType");
-            db.AddOutParameter(command, "SizeQtyType", DbType.String, 20);
-            db.ExecuteNonQuery(command);
-            return string.Equals(Convert.ToString(db.GetParameterValue(command, "SizeQtyType")), "DECIMAL", StringComparison.OrdinalIgnoreCase);
+            using (DbCommand command = db.GetStoredProcCommand("GetSizeQtyType"))
+            {
+                db.AddOutParameter(command, "SizeQtyType", DbType.String, 20);
+                db.ExecuteNonQuery(command);
+                return string.Equals(Convert.ToString(db.GetParameterValue(command, "SizeQtyType")), "DECIMAL", StringComparison.OrdinalIgnoreCase);
+            }
         }
     }
 }
